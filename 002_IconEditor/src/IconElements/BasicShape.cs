@@ -1,8 +1,10 @@
 using System;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Input;
+using System.Windows.Media;
 using System.Windows.Media.Animation;
 
 namespace IconEditor.IconElements
@@ -57,6 +59,8 @@ namespace IconEditor.IconElements
             // bounds.
             Sender.CaptureMouse();
             Sender.Cursor = Cursors.Hand;
+            // Handled, so the press does not bubble on to a parent that would take the capture.
+            e.Handled = true;
         }
         protected virtual void BasicShape_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
@@ -168,6 +172,29 @@ namespace IconEditor.IconElements
         internal virtual string GetAnnotation()
         {
             return "";
+        }
+
+        /// <summary>
+        /// The attributes all shapes hold, in their constructors' order, as ParseAnnotation reads
+        /// them.
+        /// </summary>
+        protected static string SharedAnnotation(bool visible, Color lineColor, Color fillColor,
+                                                 LinePattern pattern, FillPattern fillPattern, double lineThickness)
+        {
+            return "visible=" + (visible ? "true" : "false")
+                 + ", lineColor={" + lineColor.R + "," + lineColor.G + "," + lineColor.B + "}"
+                 + ", fillColor={" + fillColor.R + "," + fillColor.G + "," + fillColor.B + "}"
+                 + ", pattern=LinePattern." + pattern
+                 + ", fillPattern=FillPattern." + fillPattern
+                 + ", lineThickness=" + NumberAnnotation(lineThickness);
+        }
+
+        /// <summary>
+        /// Rounded to 2 decimals in the invariant culture, so the decimal point is never a comma.
+        /// </summary>
+        protected static string NumberAnnotation(double value)
+        {
+            return Math.Round(value, 2).ToString(CultureInfo.InvariantCulture);
         }
     }
 }

@@ -12,7 +12,7 @@ namespace IconEditor.IconElements
     public partial class MoEllipse : BasicShape
     {
         /// <summary>
-        /// These fields keep the constructor values; only extent is read back, by GetAnnotation.
+        /// These fields keep the constructor values, which GetAnnotation writes back.
         /// </summary>
         private bool visible = true;
         /// <summary>
@@ -79,10 +79,10 @@ namespace IconEditor.IconElements
             // 69.91 = 139.82.
             this.Width = 2.0 * Math.Abs(extent[1, 0] - extent[0, 0]);
             this.Height = 2.0 * Math.Abs(extent[1, 1] - extent[0, 1]);
-            // Map the first corner to the canvas, scaled by 2 and offset by 200 so icon (0,0)
-            // lands at the centre of the 400x400 canvas; e.g. -94.8 becomes 10.4.
-            this.SetValue(Canvas.LeftProperty, extent[0, 0] * 2 + 200);
-            this.SetValue(Canvas.TopProperty, extent[0, 1] * 2 + 200);
+            // Map the smaller x and y of the two corners to the canvas, scaled by 2 and offset by
+            // 200 so icon (0,0) lands at the centre of the 400x400 canvas; e.g. -94.8 becomes 10.4.
+            this.SetValue(Canvas.LeftProperty, Math.Min(extent[0, 0], extent[1, 0]) * 2 + 200);
+            this.SetValue(Canvas.TopProperty, Math.Min(extent[0, 1], extent[1, 1]) * 2 + 200);
         }
 
         protected override void ShowControls()
@@ -139,11 +139,12 @@ namespace IconEditor.IconElements
 
         /// <summary>
         /// Extent is rebuilt from the current canvas position and size by reversing the constructor
-        /// mapping, so drags and resizes are reflected; the colour and pattern text is fixed.
+        /// mapping, so drags and resizes are reflected; the other attributes are the stored ones.
         /// </summary>
         internal override string GetAnnotation()
         {
-            string Annotation = "Ellipse(visible=true, fillColor={255,127,127}, fillPattern=FillPattern.Solid, extent={{";
+            string Annotation = "Ellipse(" + SharedAnnotation(visible, lineColor, fillColor, pattern, fillPattern, lineThickness)
+                              + ", extent={{";
 
 
             // Inverse of the constructor: Left 10.4 gives (10.4 - 200) / 2 = -94.8.
@@ -153,16 +154,14 @@ namespace IconEditor.IconElements
             // input extent was given in the other order.
             extent[1, 0] = extent[0, 0] + this.Width / 2;
             extent[1, 1] = extent[0, 1] + this.Height / 2;
-            // Rounded to 2 decimals; ToString uses the current culture, which may write a comma as
-            // the decimal separator.
-            Annotation += Math.Round(extent[0, 0],2).ToString();
+            Annotation += NumberAnnotation(extent[0, 0]);
             Annotation += ",";
-            Annotation += Math.Round(extent[0, 1], 2).ToString();
+            Annotation += NumberAnnotation(extent[0, 1]);
             Annotation += "},{";
-            Annotation += Math.Round(extent[1, 0],2).ToString();
+            Annotation += NumberAnnotation(extent[1, 0]);
             Annotation += ",";
-            Annotation += Math.Round(extent[1, 1],2).ToString();
-            Annotation += "}}),";
+            Annotation += NumberAnnotation(extent[1, 1]);
+            Annotation += "}})";
             return Annotation;
         }
     }

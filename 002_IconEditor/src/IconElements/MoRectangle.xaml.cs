@@ -82,10 +82,10 @@ namespace IconEditor.IconElements
             // Two pixels per icon unit; e.g. an extent from 0 to 10 gives Width 20.
             this.Width = 2.0 * Math.Abs(extent[1, 0] - extent[0, 0]);
             this.Height = 2.0 * Math.Abs(extent[1, 1] - extent[0, 1]);
-            // Offset by 200 so icon (0,0) lands at the centre of the canvas; e.g. a corner at -50
-            // is placed at 100.
-            this.SetValue(Canvas.LeftProperty, extent[0, 0]*2 + 200);
-            this.SetValue(Canvas.TopProperty, extent[0, 1]*2 + 200);
+            // The smaller x and y of the two corners, offset by 200 so icon (0,0) lands at the
+            // centre of the canvas; e.g. a corner at -50 is placed at 100.
+            this.SetValue(Canvas.LeftProperty, Math.Min(extent[0, 0], extent[1, 0])*2 + 200);
+            this.SetValue(Canvas.TopProperty, Math.Min(extent[0, 1], extent[1, 1])*2 + 200);
         }
 
         protected override void ShowControls()
@@ -141,27 +141,26 @@ namespace IconEditor.IconElements
         }
 
         /// <summary>
-        /// Only extent reflects the edits; the colour and fill text is fixed and radius and
-        /// borderPattern are not written.
+        /// Only extent reflects the edits; the other attributes are the stored ones.
         /// </summary>
         internal override string GetAnnotation()
         {
-            string Annotation = "Rectangle(visible=true, lineColor={0,0,255}, fillColor={0,0,255}, fillPattern=FillPattern.Solid, extent={{";
+            string Annotation = "Rectangle(" + SharedAnnotation(visible, lineColor, fillColor, pattern, fillPattern, lineThickness)
+                              + ", borderPattern=BorderPattern." + borderPattern + ", extent={{";
 
             // Undoes *2 + 200: Left 100 gives -50.
             extent[0,0] = ((double)this.GetValue(Canvas.LeftProperty) - 200) / 2;
             extent[0,1] = ((double)this.GetValue(Canvas.TopProperty) - 200) / 2;
             extent[1,0] = extent[0,0] + this.Width / 2;
             extent[1,1] = extent[0,1] + this.Height / 2;
-            // Values are rounded to 2 decimals and printed in the current culture.
-            Annotation += Math.Round(extent[0,0], 2).ToString();
+            Annotation += NumberAnnotation(extent[0,0]);
             Annotation += ",";
-            Annotation += Math.Round(extent[0,1], 2).ToString();
+            Annotation += NumberAnnotation(extent[0,1]);
             Annotation += "},{";
-            Annotation += Math.Round(extent[1,0], 2).ToString();
+            Annotation += NumberAnnotation(extent[1,0]);
             Annotation += ",";
-            Annotation += Math.Round(extent[1,1], 2).ToString();
-            Annotation += "}}),";
+            Annotation += NumberAnnotation(extent[1,1]);
+            Annotation += "}}, radius=" + NumberAnnotation(radius) + ")";
             return Annotation;
         }
     }

@@ -86,9 +86,10 @@ namespace IconEditor.IconElements
             // 399.82.
             this.Width = 2.0 * Math.Abs(extent[1, 0] - extent[0, 0]);
             this.Height = 2.0 * Math.Abs(extent[1, 1] - extent[0, 1]);
-            // The first corner is placed at corner*2 + 200; e.g. -99.71 becomes 0.58.
-            this.SetValue(Canvas.LeftProperty, extent[0, 0] * 2 + 200);
-            this.SetValue(Canvas.TopProperty, extent[0, 1] * 2 + 200);
+            // The smaller x and y of the two corners are placed at corner*2 + 200; e.g. -99.71
+            // becomes 0.58.
+            this.SetValue(Canvas.LeftProperty, Math.Min(extent[0, 0], extent[1, 0]) * 2 + 200);
+            this.SetValue(Canvas.TopProperty, Math.Min(extent[0, 1], extent[1, 1]) * 2 + 200);
         }
 
         protected override void ShowControls()
@@ -144,27 +145,28 @@ namespace IconEditor.IconElements
         }
 
         /// <summary>
-        /// The extent output follows the ellipse's mapping; the fixed prefix ignores the stored
-        /// colours, and the text string and font are not written.
+        /// The extent output follows the ellipse's mapping; the other attributes are the stored
+        /// ones.
         /// </summary>
         internal override string GetAnnotation()
         {
-            string Annotation = "Text(visible=true, lineColor={0,0,255}, fillColor={0,0,255}, fillPattern=FillPattern.Solid, extent={{";
+            string Annotation = "Text(" + SharedAnnotation(visible, lineColor, fillColor, pattern, fillPattern, lineThickness)
+                              + ", extent={{";
 
             // Inverse mapping: Left 0.58 gives (0.58 - 200) / 2 = -99.71.
             extent[0, 0] = ((double)this.GetValue(Canvas.LeftProperty) - 200) / 2;
             extent[0, 1] = ((double)this.GetValue(Canvas.TopProperty) - 200) / 2;
             extent[1, 0] = extent[0, 0] + this.Width / 2;
             extent[1, 1] = extent[0, 1] + this.Height / 2;
-            // Rounded to 2 decimals in the current culture's number format.
-            Annotation += Math.Round(extent[0, 0], 2).ToString();
+            Annotation += NumberAnnotation(extent[0, 0]);
             Annotation += ",";
-            Annotation += Math.Round(extent[0, 1], 2).ToString();
+            Annotation += NumberAnnotation(extent[0, 1]);
             Annotation += "},{";
-            Annotation += Math.Round(extent[1, 0], 2).ToString();
+            Annotation += NumberAnnotation(extent[1, 0]);
             Annotation += ",";
-            Annotation += Math.Round(extent[1, 1], 2).ToString();
-            Annotation += "}}),";
+            Annotation += NumberAnnotation(extent[1, 1]);
+            Annotation += "}}, textString=\"" + textString + "\", fontSize=" + NumberAnnotation(fontSize)
+                        + ", fontName=\"" + fontName + "\", textStyle=TextStyle." + textStyle + ")";
             return Annotation;
         }
     }
