@@ -34,7 +34,7 @@ namespace IconEditor
             foreach (BasicShape Shape in ListOfShapes)
                 this.TopCanvas.Children.Remove(Shape);
 
-            string InputAnnotation = this.InputTextBlock.Text;
+            string InputAnnotation = this.InputTextBox.Text;
 
             // Text that cannot be read leaves the canvas empty and tells why in the output box.
             try
